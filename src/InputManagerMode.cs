@@ -1,0 +1,13 @@
+using UnityEngine;
+
+
+/// <summary>
+/// Which scene the input is being handled for.
+/// </summary>
+public enum InputManagerMode
+{
+	MainMenu,
+	Yard,
+	Workshop,
+	Kitchen
+}

@@ -1,0 +1,8 @@
+namespace Spine {
+	/// <summary>
+	/// Kinds of Spine skeleton attachments.
+	/// </summary>
+	public enum AttachmentType {
+    	Region, Boundingbox, Mesh, Linkedmesh, Path
+    }
+}

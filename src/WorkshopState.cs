@@ -1,0 +1,9 @@
+/// <summary>
+/// Mirrors the three states of YardState.
+/// </summary>
+public enum WorkshopState
+{
+	StartGame,
+	GamePlay,
+	Breakdown
+}
