@@ -132,6 +132,8 @@ public class GameManager : MonoBehaviour {
         // Runs first so ads are set up before any rewarded-video check in Update.
         AdHelper.InitialiseAds();
 
+        GameState.LoadGameState();
+
         // Stamina recovers while the game is closed. The elapsed seconds are multiplied by each
         // per-second rate and capped at full (1.0). For example, 0.5 + 0.001 * 300 s gives 0.8.
         float secondsPassed = Timer.GetTimePassedInSeconds(true);
@@ -143,8 +145,6 @@ public class GameManager : MonoBehaviour {
         // Caps the frame rate at 60, so Time.deltaTime-based animations advance in steps of about
         // 1/60 s.
         Application.targetFrameRate = 60;
-
-        GameState.LoadGameState();
 
         if (GlobalSettings.Mute_SFX)
         {
@@ -568,15 +568,15 @@ public class GameManager : MonoBehaviour {
         switch (player.curCharacter)
         {
             case PlayerCharacter.Small:
-                // Feet needed per carrot is the inverse of the active digger's rate. At 2 carrots
-                // per foot, one carrot is earned every 0.5 ft.
-                carrotDepthThreshold = (1.0f / GameState.smallCarrotsPerFoot);
+                // Feet needed per carrot is the inverse of the active digger's rate plus the general
+                // "More Carrots" bonus. At 2 carrots per foot, one carrot is earned every 0.5 ft.
+                carrotDepthThreshold = (1.0f / (GameState.smallCarrotsPerFoot + GameState.GeneralCarrotsPerTap));
                 break;
             case PlayerCharacter.Medium:
-                carrotDepthThreshold = (1.0f / GameState.mediumCarrotsPerFoot);
+                carrotDepthThreshold = (1.0f / (GameState.mediumCarrotsPerFoot + GameState.GeneralCarrotsPerTap));
                 break;
             case PlayerCharacter.Large:
-                carrotDepthThreshold = (1.0f / GameState.largeCarrotsPerFoot);
+                carrotDepthThreshold = (1.0f / (GameState.largeCarrotsPerFoot + GameState.GeneralCarrotsPerTap));
                 break;
         }
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Static state shared by every scene. SaveGameState and LoadGameState copy most fields to and from

@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public enum InputManagerMode
 {
-	MainMenu,
+	NONE,
 	Yard,
 	Workshop,
 	Kitchen

@@ -1,37 +1,5 @@
 using UnityEngine;
 
-public enum PlayerScene
-{
-    Main,
-    Yard,
-    Workshop
-}
-
-public enum PlayerMode
-{
-    DigMode,
-    IdleMode,
-    Traveling
-}
-
-public enum PlayerCharacter
-{
-    Small,
-    Medium,
-    Large
-}
-
-public enum PlayerAnimType
-{
-    Idle,
-    DigLeft,
-    DigRight,
-    Lever,
-    LeverHard,
-    Jump,
-    LiftWeights
-}
-
 [SelectionBase]
 public class Player : MonoBehaviour
 {
@@ -229,7 +197,7 @@ public class Player : MonoBehaviour
         mediumSweatDropsObject.SetActive( false );
         largeSweatDropsObject.SetActive( false );
 
-        if( curScene == PlayerScene.Main )
+        if( curScene == PlayerScene.MainMenu )
         {
             ChangeAnimation( PlayerAnimType.Idle );
             curDepthMultiplier = 1;

@@ -190,8 +190,8 @@ public class UpgradeMenu : MonoBehaviour
 			// Refreshes stamina bars when the menu closes, since upgrades bought inside may have
 			// changed stamina values.
 			gameManager.staminaBarSmall.SetHorizBarAtValue(GameState.smallStamina, false);
-			gameManager.staminaBarSmall.SetHorizBarAtValue(GameState.mediumStamina, false);
-			gameManager.staminaBarSmall.SetHorizBarAtValue(GameState.largeStamina, false);
+			gameManager.staminaBarMedium.SetHorizBarAtValue(GameState.mediumStamina, false);
+			gameManager.staminaBarLarge.SetHorizBarAtValue(GameState.largeStamina, false);
 		}
 	}
 

@@ -282,9 +282,9 @@ public class YardManager : MonoBehaviour
                 carrotText.text = string.Format("{0}", GameState.Carrots);
                 player.carrotParticles.FireCarrotParticles(repsAchieved / 2);
                 PlayGrunt();
-                // Each rep weakens later taps by a fraction, e.g. a loss of 0.1 turns 0.1 into
-                // 0.09.
-                currentStrength *= 1f-GameState.StrengthLostPerRep;
+                // Each rep keeps StrengthLostPerRep of the strength per tap, e.g. 0.98 turns 0.1
+                // into 0.098.
+                currentStrength *= GameState.StrengthLostPerRep;
             }
 
             
