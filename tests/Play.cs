@@ -64,6 +64,13 @@ public static class Play
         Commands.Start(PrefsFile);
     }
 
+    /// <summary>Starts the game again on the same preferences file, as the next run of the start would.</summary>
+    public static void Restart()
+    {
+        ResetStatics();
+        Commands.Start(PrefsFile);
+    }
+
     /// <summary>Carries out the commands and returns what they printed; no exception may have been logged.</summary>
     public static string Do(params string[] commands)
     {
