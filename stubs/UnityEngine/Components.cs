@@ -145,15 +145,30 @@ namespace UnityEngine
     {
     }
 
+    /// <summary>As in Unity, the arrays are copied in and out, so a caller's buffer can be refilled.</summary>
     public class Mesh : Object
     {
-        public Vector3[] vertices = new Vector3[0];
-        public Vector2[] uv = new Vector2[0];
-        public int[] triangles = new int[0];
+        Vector3[] vertexArray = new Vector3[0];
+        Vector2[] uvArray = new Vector2[0];
+        int[] triangleArray = new int[0];
+
+        public Vector3[] vertices
+        {
+            get => (Vector3[])vertexArray.Clone();
+            set => vertexArray = (Vector3[])value.Clone();
+        }
+
+        public Vector2[] uv
+        {
+            get => (Vector2[])uvArray.Clone();
+            set => uvArray = (Vector2[])value.Clone();
+        }
+
+        public int[] triangles => (int[])triangleArray.Clone();
 
         public void SetTriangles(int[] triangles, int submesh)
         {
-            this.triangles = (int[])triangles.Clone();
+            triangleArray = (int[])triangles.Clone();
         }
 
         public void RecalculateNormals()
