@@ -123,16 +123,6 @@ namespace UnityEngine
             float n = (float)Math.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
             return new Quaternion(q.x / n, q.y / n, q.z / n, q.w / n);
         }
-
-        /// <summary>The rotation about the z axis in degrees, 0 to 360 (the only axis the scripts turn about).</summary>
-        public float zAngle
-        {
-            get
-            {
-                float angle = (float)(2.0 * Math.Atan2(z, w) * Mathf.Rad2Deg);
-                return (angle % 360f + 360f) % 360f;
-            }
-        }
     }
 
     public struct Color
