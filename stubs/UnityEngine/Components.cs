@@ -131,14 +131,7 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        public bool enabled = true;
         public Material sharedMaterial;
-
-        public Material material
-        {
-            get => sharedMaterial;
-            set => sharedMaterial = value;
-        }
     }
 
     public class MeshRenderer : Renderer

@@ -10,8 +10,6 @@ namespace UnityEngine
     {
         /// <summary>Each frame lasts 1/60 s of game time.</summary>
         public static float deltaTime = 1f / 60f;
-        public static float time;
-        public static int frameCount;
     }
 
     public static class Application
@@ -110,7 +108,6 @@ namespace UnityEngine
         public static int GetInt(string key, int defaultValue = 0) => values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
         public static float GetFloat(string key, float defaultValue = 0f) => values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
         public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
-        public static bool HasKey(string key) => values.ContainsKey(key);
         public static void SetInt(string key, int value) => values[key] = value;
         public static void SetFloat(string key, float value) => values[key] = value;
         public static void SetString(string key, string value) => values[key] = value;

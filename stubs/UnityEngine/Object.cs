@@ -155,28 +155,6 @@ namespace UnityEngine
             return default(T);
         }
 
-        public T[] GetComponentsInChildren<T>()
-        {
-            List<T> found = new List<T>();
-            CollectInChildren(found);
-            return found.ToArray();
-        }
-
-        void CollectInChildren<T>(List<T> found)
-        {
-            foreach (Component component in components)
-            {
-                if (component is T t)
-                {
-                    found.Add(t);
-                }
-            }
-            foreach (Transform child in transform.children)
-            {
-                child.gameObject.CollectInChildren(found);
-            }
-        }
-
         /// <summary>Marks this root as a prefab: held outside the scene, so none of its behaviours get callbacks.</summary>
         public GameObject MakePrefab()
         {
@@ -304,8 +282,6 @@ namespace UnityEngine
             }
             return default(T);
         }
-
-        public T[] GetComponentsInChildren<T>() => gameObject.GetComponentsInChildren<T>();
 
         internal new object MemberwiseClone() => base.MemberwiseClone();
     }

@@ -73,8 +73,6 @@ namespace UnityEngine
         /// <summary>One frame: input, 2D triggers, Start, Update, LateUpdate, then a scene load that was asked for.</summary>
         public static void RunFrame()
         {
-            Time.frameCount++;
-            Time.time += Time.deltaTime;
             Input.BeginFrame();
             CheckTriggers();
             foreach (Behaviour behaviour in Behaviours(SceneObjects()))
@@ -291,7 +289,7 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Starts afresh: no scene, no input, no logged exceptions, a new game clock.</summary>
+        /// <summary>Starts afresh: no scene, no input, no logged exceptions.</summary>
         public static void Reset()
         {
             roots.Clear();
@@ -299,8 +297,6 @@ namespace UnityEngine
             exceptions.Clear();
             pendingScene = null;
             sceneName = null;
-            Time.time = 0f;
-            Time.frameCount = 0;
             Input.Clear();
         }
     }
