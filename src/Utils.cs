@@ -71,9 +71,8 @@ public static class Utils
     /// </summary>
     public static void SetTransformToCenter(Transform t, Camera cam)
     {
-        Vector3 bottomLeft = cam.ScreenToWorldPoint(new Vector3(0, 0, cam.nearClipPlane));
-        Vector3 topRight = cam.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height, cam.nearClipPlane));
+        Vector3 center = cam.ScreenToWorldPoint(new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, cam.nearClipPlane));
 
-        t.position = new Vector3((bottomLeft.x + topRight.x) * 0.5f, (bottomLeft.y + topRight.y) * 0.5f, t.position.z);
+        t.position = new Vector3(center.x, center.y, t.position.z);
     }
 }
