@@ -16,49 +16,28 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Copies a GameObject with its children and components (or the GameObject of a component,
-        /// returning the copy's component). Fields of the copies that pointed inside the original
-        /// point at the copies. The copy is named "NAME(Clone)" and joins the loaded scene, active as
-        /// the original is.
+        /// Copies a GameObject with its children and components. Fields of the copies that pointed
+        /// inside the original point at the copies. The copy is named "NAME(Clone)" and joins the
+        /// loaded scene, active as the original is.
         /// </summary>
-        public static T Instantiate<T>(T original) where T : Object
+        public static GameObject Instantiate(GameObject original)
         {
-            if (original is GameObject gameObject)
-            {
-                return (T)(Object)GameObject.Copy(gameObject);
-            }
-            if (original is Component component)
-            {
-                GameObject copy = GameObject.Copy(component.gameObject);
-                return (T)(Object)copy.components[component.gameObject.components.IndexOf(component)];
-            }
-            return (T)original.MemberwiseClone();
+            return GameObject.Copy(original);
         }
 
-        /// <summary>Takes a GameObject out of the scene (its behaviours get OnDisable), or a component off its object.</summary>
-        public static void Destroy(Object obj)
+        /// <summary>Takes a GameObject out of the scene; its behaviours get OnDisable.</summary>
+        public static void Destroy(GameObject gameObject)
         {
-            if (obj is GameObject gameObject)
+            PlayerLoop.ChangeHierarchy(gameObject, () =>
             {
-                PlayerLoop.ChangeHierarchy(gameObject, () =>
+                gameObject.destroyed = true;
+                if (gameObject.transform.parent != null)
                 {
-                    gameObject.destroyed = true;
-                    if (gameObject.transform.parent != null)
-                    {
-                        gameObject.transform.parent.children.Remove(gameObject.transform);
-                        gameObject.transform.parentTransform = null;
-                    }
-                    PlayerLoop.roots.Remove(gameObject);
-                });
-            }
-            else if (obj is Component component && !(component is Transform))
-            {
-                if (component is Behaviour behaviour)
-                {
-                    behaviour.enabled = false;
+                    gameObject.transform.parent.children.Remove(gameObject.transform);
+                    gameObject.transform.parentTransform = null;
                 }
-                component.gameObject.components.Remove(component);
-            }
+                PlayerLoop.roots.Remove(gameObject);
+            });
         }
 
         /// <summary>The first T in the loaded scene whose GameObject is active.</summary>

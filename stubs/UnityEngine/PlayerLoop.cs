@@ -50,11 +50,7 @@ namespace UnityEngine
             pendingScene = null;
             foreach (GameObject root in roots.ToList())
             {
-                ChangeHierarchy(root, () =>
-                {
-                    root.destroyed = true;
-                    roots.Remove(root);
-                });
+                Object.Destroy(root);
             }
             overlaps.Clear();
             sceneName = name;
@@ -121,7 +117,7 @@ namespace UnityEngine
             SendAll("OnApplicationQuit");
             foreach (GameObject root in roots.ToList())
             {
-                ChangeHierarchy(root, () => roots.Remove(root));
+                Object.Destroy(root);
             }
             PlayerPrefs.Save();
         }
