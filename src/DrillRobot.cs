@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The drill power-up: once activated it digs GameState.GeneralDrillMinePerSecond feet a second
-/// for GameState.GeneralDrillTime seconds.
+/// for GameState.GeneralDrillTime seconds, while the player digs.
 /// </summary>
 public class DrillRobot : MonoBehaviour
 {
@@ -16,14 +16,19 @@ public class DrillRobot : MonoBehaviour
     }
 
     /// <summary>
-    /// Called by GameManager each frame; digs while the drill runs.
+    /// Called by GameManager each frame; digs while the drill runs and the player is in DigMode,
+    /// never past the drill's time.
     /// </summary>
     public void UpdateDrill()
     {
         if (timeLeft > 0f)
         {
-            gameManager.MineAmount(GameState.GeneralDrillMinePerSecond * Time.deltaTime);
-            timeLeft -= Time.deltaTime;
+            float time = Mathf.Min(Time.deltaTime, timeLeft);
+            if (gameManager.player.playerMode == PlayerMode.DigMode)
+            {
+                gameManager.MineAmount(GameState.GeneralDrillMinePerSecond * time);
+            }
+            timeLeft -= time;
         }
     }
 }

@@ -192,6 +192,8 @@ public class GameState : MonoBehaviour
 		PlayerPrefs.SetInt("JB_Carrots", Carrots);
 		PlayerPrefs.SetInt("JB_Cabbages", Cabbages);
 		PlayerPrefs.SetFloat("JB_DynamiteMined", GeneralDynamiteMined);	
+		PlayerPrefs.SetFloat("JB_DrillMinePerSecond", GeneralDrillMinePerSecond);
+		PlayerPrefs.SetFloat("JB_DrillTime", GeneralDrillTime);
 		
 		// player character stats
 		PlayerPrefs.SetFloat(string.Format("JB_PlayerStamina{0}", (int)PlayerCharacter.Small), smallStamina);
@@ -254,6 +256,8 @@ public class GameState : MonoBehaviour
 		Cabbages = PlayerPrefs.GetInt("JB_Cabbages", Cabbages);
 		
 		GeneralDynamiteMined = PlayerPrefs.GetFloat("JB_DynamiteMined", GeneralDynamiteMined);	
+		GeneralDrillMinePerSecond = PlayerPrefs.GetFloat("JB_DrillMinePerSecond", GeneralDrillMinePerSecond);
+		GeneralDrillTime = PlayerPrefs.GetFloat("JB_DrillTime", GeneralDrillTime);
 				
 		// player character stats
 		smallStamina = PlayerPrefs.GetFloat(string.Format("JB_PlayerStamina{0}", (int)PlayerCharacter.Small), smallStamina);

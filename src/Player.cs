@@ -1186,11 +1186,15 @@ public class Player : MonoBehaviour
 
     /// <summary>
     /// The previous ground type is saved before the rock's type replaces it, so leaving the rock
-    /// restores it. Overlapping rocks share one saved value.
+    /// restores it. A second digger entering while on stone (as two diggers cross in a switch)
+    /// keeps the ground saved before the stone.
     /// </summary>
     void OnTriggerEnter2D( Collider2D other )
     {
-        lastRockMining = curRockMining;
+        if( curRockMining != GroundType.Stone )
+        {
+            lastRockMining = curRockMining;
+        }
 
         if( other.tag == "Rock" )
         {

@@ -86,6 +86,11 @@ public class ShopTests
         Assert.Equal(10f, GameState.GeneralDynamiteMined, 5);
         Assert.Equal(4.5f, GameState.GeneralDrillMinePerSecond, 5);
         Assert.Equal(4f, GameState.GeneralDrillTime, 5);
+
+        Play.Do("quit");
+        Play.Restart();
+        Assert.Equal(4.5f, GameState.GeneralDrillMinePerSecond, 5);
+        Assert.Equal(4f, GameState.GeneralDrillTime, 5);
     }
 
     [Fact]

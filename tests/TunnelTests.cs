@@ -29,6 +29,7 @@ public class TunnelTests
     [InlineData(30f, 0.5f)]   // sandstone
     [InlineData(48f, 0.25f)]  // a rock in the stone band
     [InlineData(90f, 0.1f)]   // magma
+    [InlineData(99.6f, 0.1f)] // magma at the digger's feet in the last half-foot
     public void GroundHardnessScalesTheDig(float depth, float hardness)
     {
         Play.Start(() => PlayerPrefs.SetFloat("JB_Depth", -depth));
@@ -117,16 +118,38 @@ public class TunnelTests
     }
 
     [Fact]
-    public void DrillRunsForItsTimeWithItsOwnCooldown()
+    public void DiggerSwitchedOnARockDigsItsGroundAgainOffIt()
     {
-        Play.Start();
+        Play.Start(() =>
+        {
+            PlayerPrefs.SetFloat("JB_Depth", -48f);
+            PlayerPrefs.SetFloat("JB_PlayerDigPerTap1", 1f);
+        });
+        Play.DigMode();
+        Play.Do("tap changeCharacterMedium", "wait 2");
+        // Five taps at a quarter take it off the rock at 48 ft, into dirt again.
+        Play.Taps(5);
+        Play.Do("wait 0.5");
+        float before = GameState.Depth;
+        Play.Taps(1);
+        Assert.True(before - GameState.Depth > 1f);
+    }
+
+    [Fact]
+    public void DrillRunsForItsTimeWithItsOwnCooldownOnlyWhileDigging()
+    {
+        Play.Start(() => PlayerPrefs.SetFloat("JB_Depth", -20f));
         Play.DigMode();
         Play.Do("tap drillButton", "wait 4");
-        float drilled = GameState.GeneralDrillTime * GameState.GeneralDrillMinePerSecond;
-        Assert.Equal(-drilled, GameState.Depth, 1);
+        float drilled = 20f + GameState.GeneralDrillTime * GameState.GeneralDrillMinePerSecond;
+        Assert.Equal(-drilled, GameState.Depth, 3);
         Play.Do("tap drillButton", "wait 4");
-        Assert.Equal(-drilled, GameState.Depth, 1);
+        Assert.Equal(-drilled, GameState.Depth, 3);
         Assert.True(Play.ShownValue("drillTimerTrackerBar") > 0f);
+
+        // Climbing back stops it after the frame of the press.
+        Play.Do("wait 13", "tap drillButton", "tap escapeDigButton", "wait 5");
+        Assert.Equal(-drilled - GameState.GeneralDrillMinePerSecond / 60f, GameState.Depth, 3);
     }
 
     [Fact]
@@ -134,7 +157,7 @@ public class TunnelTests
     {
         Play.Start(() =>
         {
-            PlayerPrefs.SetFloat("JB_Depth", -99.99f);
+            PlayerPrefs.SetFloat("JB_Depth", -99.999f);
             PlayerPrefs.SetInt("JB_Carrots", 40);
             GameState.SetUpgradeDigPerTapCost(PlayerCharacter.Small, 80);
         });
