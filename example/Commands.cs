@@ -64,7 +64,7 @@ public static class Commands
 
     /// <summary>
     /// Presses at the centre of the active object of that name ("NAME" or "PARENT/NAME") through the
-    /// camera that shows it, and runs that frame; false, pressing nothing, when none is on screen.
+    /// camera that shows it; false, pressing nothing, when none is on screen.
     /// </summary>
     public static bool Tap(string name)
     {
@@ -79,8 +79,7 @@ public static class Commands
                 Vector3 screen = camera.WorldToScreenPoint(gameObject.transform.position);
                 if (screen.z > 0f && screen.x >= 0f && screen.x <= Screen.width && screen.y >= 0f && screen.y <= Screen.height)
                 {
-                    Input.Press(screen);
-                    PlayerLoop.RunFrame();
+                    Press(screen);
                     return true;
                 }
             }
@@ -88,7 +87,7 @@ public static class Commands
         return false;
     }
 
-    /// <summary>Presses at a point of the screen where no camera's ray meets a collider (the ground), and runs that frame.</summary>
+    /// <summary>Presses at a point of the screen where no camera's ray meets a collider (the ground).</summary>
     public static void TapGround()
     {
         for (int row = 0; row < 20; row++)
@@ -101,11 +100,20 @@ public static class Commands
                 Vector3 screen = new Vector3(x, y, 0f);
                 if (Cameras().All(camera => !Physics.Raycast(camera.ScreenPointToRay(screen), out RaycastHit hit)))
                 {
-                    Input.Press(screen);
-                    PlayerLoop.RunFrame();
+                    Press(screen);
                     return;
                 }
             }
+        }
+    }
+
+    /// <summary>Presses at that screen point and runs the frame; when the press loads another scene, runs its first frame too.</summary>
+    static void Press(Vector3 screen)
+    {
+        Input.Press(screen);
+        if (PlayerLoop.RunFrame())
+        {
+            PlayerLoop.RunFrame();
         }
     }
 

@@ -185,15 +185,7 @@ public static class Scenes
     {
         GameCamera gameCamera = MakeCamera("gameCamera", 0f, 0f);
         InputManager inputManager = MakeInputManager(InputManagerMode.Yard, gameCamera);
-        // Player's idle update sets the stamina bars through its GameManager, which stays off here.
-        GameObject managerObject = Make("gameManager");
-        managerObject.AddComponent<GameManager>().enabled = false;
-        GameManager gameManager = managerObject.GetComponent<GameManager>();
-        gameManager.staminaBarSmall = MakeBar<RadialFillBar>("staminaBarSmall", gameCamera.transform, 2.3f, 2.2f, 9f);
-        gameManager.staminaBarMedium = MakeBar<RadialFillBar>("staminaBarMedium", gameCamera.transform, 2.3f, 1.2f, 9f);
-        gameManager.staminaBarLarge = MakeBar<RadialFillBar>("staminaBarLarge", gameCamera.transform, 2.3f, 0.2f, 9f);
-        Transform tunnelStart = Make("tunnelStart", null, 0f, -0.5f).transform;
-        Player player = MakePlayer(PlayerScene.Yard, gameManager, gameCamera, inputManager, tunnelStart, tunnelStart);
+        Player player = MakeRestingPlayer(PlayerScene.Yard, gameCamera, inputManager);
 
         YardManager yardManager = Make("yardManager").AddComponent<YardManager>();
         yardManager.gameCamera = gameCamera;
@@ -208,10 +200,26 @@ public static class Scenes
         yardManager.gruntSFX = Make("gruntSFX").AddComponent<AudioSource>();
     }
 
-    /// <summary>What the first commit gives the workshop: an InputManager in Workshop mode with its back button.</summary>
+    /// <summary>The workshop as the yard, without a game: its input with the back button, and the player.</summary>
     static void BuildWorkshop()
     {
-        MakeInputManager(InputManagerMode.Workshop, MakeCamera("gameCamera", 0f, 0f));
+        GameCamera gameCamera = MakeCamera("gameCamera", 0f, 0f);
+        InputManager inputManager = MakeInputManager(InputManagerMode.Workshop, gameCamera);
+        MakeRestingPlayer(PlayerScene.Workshop, gameCamera, inputManager);
+        Make("workshopManager").AddComponent<WorkshopManager>().inputManager = inputManager;
+    }
+
+    /// <summary>The player outside the cell. Its idle update sets the stamina bars through its GameManager, which stays off here.</summary>
+    static Player MakeRestingPlayer(PlayerScene scene, GameCamera gameCamera, InputManager inputManager)
+    {
+        GameObject managerObject = Make("gameManager");
+        managerObject.AddComponent<GameManager>().enabled = false;
+        GameManager gameManager = managerObject.GetComponent<GameManager>();
+        gameManager.staminaBarSmall = MakeBar<RadialFillBar>("staminaBarSmall", gameCamera.transform, 2.3f, 2.2f, 9f);
+        gameManager.staminaBarMedium = MakeBar<RadialFillBar>("staminaBarMedium", gameCamera.transform, 2.3f, 1.2f, 9f);
+        gameManager.staminaBarLarge = MakeBar<RadialFillBar>("staminaBarLarge", gameCamera.transform, 2.3f, 0.2f, 9f);
+        Transform tunnelStart = Make("tunnelStart", null, 0f, -0.5f).transform;
+        return MakePlayer(scene, gameManager, gameCamera, inputManager, tunnelStart, tunnelStart);
     }
 
     static void BuildKitchen()

@@ -3,26 +3,20 @@ using UnityEngine;
 
 /// <summary>
 /// Lays the ground under the tunnel start: one GroundTile per foot (one world unit) down to the
-/// finish depth, the ground types in equal bands in enum order, and rocks on the tunnel's line in
-/// the bands that hold stone.
+/// digger's feet at the finish depth, the ground types in equal bands in enum order, and rocks on
+/// the tunnel's line in the bands that hold stone.
 /// </summary>
 public class LevelGenerator : MonoBehaviour
 {
     public Transform tunnelStart;
 
     private List<GroundTile> tiles = new List<GroundTile>();
-    private List<GameObject> createdObjects = new List<GameObject>();
 
     public void Initialise()
     {
-        foreach (GameObject createdObject in createdObjects)
-        {
-            Destroy(createdObject);
-        }
-        createdObjects.Clear();
-        tiles.Clear();
-
-        int tileCount = (int)System.Math.Ceiling(GameState.FinishDepth);
+        // The digger stands half a foot below the tunnel end, so at the finish depth its feet are
+        // in the tile FinishDepth + 0.5 ft down.
+        int tileCount = Mathf.FloorToInt(GameState.FinishDepth + 0.5f) + 1;
 
         for (int i = 0; i < tileCount; i++)
         {
@@ -60,7 +54,6 @@ public class LevelGenerator : MonoBehaviour
         GameObject tileObject = new GameObject(tileName);
         tileObject.transform.SetParent(transform);
         tileObject.transform.position = position;
-        createdObjects.Add(tileObject);
 
         GroundTile tile = tileObject.AddComponent<GroundTile>();
         tile.type = type;

@@ -26,6 +26,12 @@ public static class Timer
     private static readonly Dictionary<TimerType, float> timeLeft = new Dictionary<TimerType, float>();
 
     /// <summary>
+    /// True once this run has stored its time: from then on the game is running, in SceneMain or
+    /// in another scene.
+    /// </summary>
+    private static bool isRunning;
+
+    /// <summary>
     /// Starts that timer's cooldown from full.
     /// </summary>
     public static void InitTimer(TimerType timerType)
@@ -70,15 +76,16 @@ public static class Timer
     }
 
     /// <summary>
-    /// Real seconds since the game was last seen running (0 when no time is stored, never
-    /// negative). When storeNow is true, now is stored in its place.
+    /// Real seconds the game was not running: at the first call of a run, the time since it was
+    /// last seen running (0 when no time is stored, never negative); later in the same run, 0.
+    /// When storeNow is true, now is stored in its place.
     /// </summary>
     public static float GetTimePassedInSeconds(bool storeNow)
     {
         float seconds = 0f;
         long ticks;
 
-        if (long.TryParse(PlayerPrefs.GetString(LastSeenTimeKey, ""), out ticks) && ticks >= 0 && ticks <= DateTime.MaxValue.Ticks)
+        if (!isRunning && long.TryParse(PlayerPrefs.GetString(LastSeenTimeKey, ""), out ticks) && ticks >= 0 && ticks <= DateTime.MaxValue.Ticks)
         {
             seconds = Mathf.Max(0f, (float)(DateTime.UtcNow - new DateTime(ticks, DateTimeKind.Utc)).TotalSeconds);
         }
@@ -93,6 +100,7 @@ public static class Timer
 
     private static void StoreNow()
     {
+        isRunning = true;
         PlayerPrefs.SetString(LastSeenTimeKey, DateTime.UtcNow.Ticks.ToString());
     }
 }

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The kitchen, the workshop and the animated prop.</summary>
+/// <summary>The kitchen and the animated prop.</summary>
 public class KitchenTests
 {
     static string[] Bubble() => Play.Shown("bubble").Split(' ', System.StringSplitOptions.RemoveEmptyEntries);
@@ -80,18 +80,6 @@ public class KitchenTests
         Serve(Bubble());
         Assert.Equal("+1", Play.Shown("comboText"));
         Assert.Equal(carrots + 4, GameState.Carrots);
-    }
-
-    [Fact]
-    public void TheWorkshopTripSavesAndLoadsItsScene()
-    {
-        Play.Start();
-        GameState.Carrots = 9;
-        Play.Do("tap directToWorkshopButton", "wait 0.1");
-        Assert.Equal("SceneWorkshop", PlayerLoop.sceneName);
-        Assert.Equal(9, PlayerPrefs.GetInt("JB_Carrots"));
-        Assert.Equal(InputManagerMode.Workshop, Play.Find<InputManager>().curMode);
-        Assert.True(Play.Named("backToMainMenuButton").activeInHierarchy);
     }
 
     static Vector2 FirstUV(int frame)

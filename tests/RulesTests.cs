@@ -12,13 +12,13 @@ public class RulesTests
         Play.Start();
         LevelGenerator level = Play.Find<LevelGenerator>();
         float top = level.tunnelStart.position.y;
-        GroundType[] types = Enumerable.Range(0, 100).Select(foot => level.YPosToTile(top - foot - 0.5f).type).ToArray();
+        GroundType[] types = Enumerable.Range(0, 101).Select(foot => level.YPosToTile(top - foot - 0.5f).type).ToArray();
         Assert.Equal(GroundType.Dirt, types[0]);
-        Assert.Equal(GroundType.Magma, types[99]);
+        Assert.Equal(GroundType.Magma, types[100]);
         Assert.Equal(Enum.GetValues(typeof(GroundType)).Cast<GroundType>(), types.Distinct());
         Assert.True(types.Zip(types.Skip(1)).All(pair => pair.First <= pair.Second));
         Assert.Null(level.YPosToTile(top + 0.5f));
-        Assert.Null(level.YPosToTile(top - 100.5f));
+        Assert.Null(level.YPosToTile(top - 101.5f));
 
         GameObject[] rocks = PlayerLoop.SceneObjects().Where(o => o.tag == "Rock").ToArray();
         Assert.NotEmpty(rocks);
@@ -33,7 +33,7 @@ public class RulesTests
     }
 
     [Fact]
-    public void TimersRunOutAndTimePassedIsRealTimeSinceLastSeen()
+    public void TimersRunOutAtTheEndOfTheirCooldown()
     {
         Play.Start();
         Assert.True(Timer.IsTimerDone(TimerType.DrillTimer));
@@ -49,12 +49,6 @@ public class RulesTests
             Timer.UpdateTimers();
         }
         Assert.True(Timer.IsTimerDone(TimerType.DrillTimer));
-
-        PlayerPrefs.DeleteAll();
-        Assert.Equal(0f, Timer.GetTimePassedInSeconds(false));
-        PlayerPrefs.SetString("JB_LastSeenTime", (DateTime.UtcNow - TimeSpan.FromSeconds(30)).Ticks.ToString());
-        Assert.Equal(30f, Timer.GetTimePassedInSeconds(true), 0);
-        Assert.Equal(0f, Timer.GetTimePassedInSeconds(false), 0);
     }
 
     [Fact]

@@ -41,10 +41,12 @@ public class SavingTests
         Assert.Equal(0.8f, GameState.smallStamina, 2);
         Assert.Equal(1f, GameState.mediumStamina, 2);
 
+        // The yard's digger rests frame by frame; real time spent there is not time away.
         Play.Do("tap directToYardButton", "wait 0.5");
+        float rested = GameState.smallStamina;
         PlayerPrefs.SetString("JB_LastSeenTime", (DateTime.UtcNow - TimeSpan.FromSeconds(20)).Ticks.ToString());
-        Play.Do("tap backToMainMenuButton", "wait 0.1");
-        Assert.Equal(0.95f, GameState.smallStamina, 2);
+        Play.Do("tap backToMainMenuButton");
+        Assert.Equal(rested, GameState.smallStamina, 3);
     }
 
     [Fact]
@@ -126,8 +128,14 @@ public class SavingTests
         GameState.Carrots = 13;
         Play.Do("tap directToYardButton");
         Assert.Equal("SceneYard", PlayerLoop.sceneName);
+        Assert.Equal("Tap to start \\npumping iron!", Play.Shown("yardMessageText"));
         Assert.Equal(13, PlayerPrefs.GetInt("JB_Carrots"));
         Play.Do("wait 0.1", "tap backToMainMenuButton");
+        Assert.Equal("SceneMain", PlayerLoop.sceneName);
+
+        Play.Do("tap directToWorkshopButton");
+        Assert.Equal("SceneWorkshop", PlayerLoop.sceneName);
+        Play.Do("wait 0.2", "tap backToMainMenuButton");
         Assert.Equal("SceneMain", PlayerLoop.sceneName);
 
         Play.Do("wait 0.1", "tap directToKitchenButton", "wait 0.1");

@@ -97,11 +97,7 @@ namespace UnityEngine
         {
             get
             {
-                Transform root = transform;
-                while (root.parent != null)
-                {
-                    root = root.parent;
-                }
+                Transform root = PlayerLoop.Root(transform);
                 return root.gameObject.inSceneRoot && !root.gameObject.destroyed;
             }
         }

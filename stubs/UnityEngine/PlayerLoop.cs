@@ -66,8 +66,8 @@ namespace UnityEngine
             pendingScene = name;
         }
 
-        /// <summary>One frame: input, 2D triggers, Start, Update, LateUpdate, then a scene load that was asked for.</summary>
-        public static void RunFrame()
+        /// <summary>One frame: input, 2D triggers, Start, Update, LateUpdate, then a scene load that was asked for; true when it loaded one.</summary>
+        public static bool RunFrame()
         {
             Input.BeginFrame();
             CheckTriggers();
@@ -89,10 +89,12 @@ namespace UnityEngine
                     }
                 }
             }
-            if (pendingScene != null)
+            if (pendingScene == null)
             {
-                LoadScene(pendingScene);
+                return false;
             }
+            LoadScene(pendingScene);
+            return true;
         }
 
         /// <summary>Runs whole frames for that many seconds of game time.</summary>
@@ -218,7 +220,8 @@ namespace UnityEngine
             {
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
-                    if (colliders[i].Overlaps(colliders[j]))
+                    // Colliders under one root are one body, as the player's diggers are in Unity.
+                    if (Root(colliders[i].transform) != Root(colliders[j].transform) && colliders[i].Overlaps(colliders[j]))
                     {
                         now.Add((colliders[i], colliders[j]));
                     }
@@ -242,6 +245,15 @@ namespace UnityEngine
                     SendUp(b, "OnTriggerEnter2D", a);
                 }
             }
+        }
+
+        internal static Transform Root(Transform transform)
+        {
+            while (transform.parent != null)
+            {
+                transform = transform.parent;
+            }
+            return transform;
         }
 
         /// <summary>Sends a trigger message to the behaviours of the collider's object and of its parents.</summary>
