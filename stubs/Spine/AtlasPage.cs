@@ -4,6 +4,5 @@ namespace Spine {
 	/// One texture page of a Spine atlas.
 	/// </summary>
 	public class AtlasPage {
-		public string name;
 	}
 }

@@ -1,13 +1,8 @@
-// Stand-in for the Spine runtime: a placeholder skeleton that only knows its data.
+// Stand-in for the Spine runtime: a placeholder skeleton that the game only holds.
 namespace Spine {
 	/// <summary>
-	/// A skeleton instance built from its skeleton data.
+	/// A skeleton instance; no bones or slots are posed here.
 	/// </summary>
 	public class Skeleton {
-		public SkeletonData Data;
-
-		public Skeleton (SkeletonData data) {
-			Data = data;
-		}
 	}
 }

@@ -8,7 +8,6 @@ namespace UnityEngine
     /// <summary>An orthographic camera looking along +z that fills the screen.</summary>
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5f;
         public float nearClipPlane = 0.3f;
 
@@ -104,14 +103,12 @@ namespace UnityEngine
     /// <summary>A 2D box trigger: the player loop sends OnTriggerEnter2D / OnTriggerExit2D when two start or stop overlapping.</summary>
     public class Collider2D : Behaviour
     {
-        public Vector2 offset;
-
         internal virtual Vector2 boxSize => Vector2.zero;
 
         internal bool Overlaps(Collider2D other)
         {
-            Vector2 a = (Vector2)transform.position + offset;
-            Vector2 b = (Vector2)other.transform.position + other.offset;
+            Vector2 a = transform.position;
+            Vector2 b = other.transform.position;
             Vector2 reach = (boxSize + other.boxSize) * 0.5f;
             return Mathf.Abs(a.x - b.x) < reach.x && Mathf.Abs(a.y - b.y) < reach.y;
         }
@@ -143,7 +140,6 @@ namespace UnityEngine
     {
         Vector3[] vertexArray = new Vector3[0];
         Vector2[] uvArray = new Vector2[0];
-        int[] triangleArray = new int[0];
 
         public Vector3[] vertices
         {
@@ -157,11 +153,8 @@ namespace UnityEngine
             set => uvArray = (Vector2[])value.Clone();
         }
 
-        public int[] triangles => (int[])triangleArray.Clone();
-
         public void SetTriangles(int[] triangles, int submesh)
         {
-            triangleArray = (int[])triangles.Clone();
         }
 
         public void RecalculateNormals()
@@ -205,11 +198,8 @@ namespace UnityEngine
     /// <summary>Shows nothing; it counts the particles it was asked to emit.</summary>
     public class ParticleSystem : Component
     {
-        public int particlesEmitted;
-
         public void Emit(int count)
         {
-            particlesEmitted += count;
         }
     }
 }

@@ -47,9 +47,7 @@ namespace UnityEngine
     {
         Began,
         Moved,
-        Stationary,
-        Ended,
-        Canceled
+        Stationary
     }
 
     public struct Touch

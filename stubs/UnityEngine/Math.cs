@@ -124,26 +124,19 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>The colour of a debug ray, which is never drawn.</summary>
     public struct Color
     {
-        public float r;
-        public float g;
-        public float b;
-        public float a;
-
-        public Color(float r, float g, float b, float a = 1f) { this.r = r; this.g = g; this.b = b; this.a = a; }
-
-        public static Color white => new Color(1f, 1f, 1f);
-        public static Color black => new Color(0f, 0f, 0f);
-        public static Color red => new Color(1f, 0f, 0f);
-        public static Color blue => new Color(0f, 0f, 1f);
-        public static Color gray => new Color(0.5f, 0.5f, 0.5f);
+        public static Color white => default;
+        public static Color black => default;
+        public static Color red => default;
+        public static Color blue => default;
+        public static Color gray => default;
     }
 
     public static class Mathf
     {
         public const float Deg2Rad = (float)(Math.PI / 180.0);
-        public const float Rad2Deg = (float)(180.0 / Math.PI);
 
         public static float Min(float a, float b) => a < b ? a : b;
         public static int Min(int a, int b) => a < b ? a : b;

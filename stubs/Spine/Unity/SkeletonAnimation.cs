@@ -32,9 +32,8 @@ namespace Spine.Unity {
 
 		void Initialize () {
 			if (state != null) return;
-			SkeletonData data = skeletonDataAsset.GetSkeletonData(false);
-			skeleton = new Skeleton(data);
-			state = new AnimationState(data);
+			skeleton = new Skeleton();
+			state = new AnimationState(skeletonDataAsset.GetSkeletonData(false));
 		}
 
 		void Update () {
