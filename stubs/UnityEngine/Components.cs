@@ -195,7 +195,7 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Shows nothing; it counts the particles it was asked to emit.</summary>
+    /// <summary>Shows nothing.</summary>
     public class ParticleSystem : Component
     {
         public void Emit(int count)
