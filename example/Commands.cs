@@ -6,7 +6,7 @@ using System.Linq;
 using UnityEngine;
 
 /// <summary>
-/// The player's input as commands, one a line: tap, tap NAME, wait SECONDS, show, pause, resume, quit.
+/// The player's input as commands, one a line: tap, tap NAME, drag PIXELS, wait SECONDS, show, pause, resume, quit.
 /// </summary>
 public static class Commands
 {
@@ -40,6 +40,9 @@ public static class Commands
                     output.WriteLine("{0} is not on screen", words[1]);
                 }
                 break;
+            case "drag":
+                Drag(float.Parse(words[1], CultureInfo.InvariantCulture));
+                break;
             case "wait":
                 PlayerLoop.RunSeconds(float.Parse(words[1], CultureInfo.InvariantCulture));
                 break;
@@ -56,7 +59,7 @@ public static class Commands
                 PlayerLoop.Quit();
                 return false;
             default:
-                output.WriteLine("unknown command: {0} (tap [NAME], wait SECONDS, show, pause, resume, quit)", words[0]);
+                output.WriteLine("unknown command: {0} (tap [NAME], drag PIXELS, wait SECONDS, show, pause, resume, quit)", words[0]);
                 break;
         }
         return true;
@@ -90,6 +93,31 @@ public static class Commands
     /// <summary>Presses at a point of the screen where no camera's ray meets a collider (the ground).</summary>
     public static void TapGround()
     {
+        if (GroundPoint() is Vector3 screen)
+        {
+            Press(screen);
+        }
+    }
+
+    /// <summary>Presses on the ground, moves the pointer that many pixels up the screen (down when negative) over six frames, and lets go.</summary>
+    public static void Drag(float pixels)
+    {
+        if (GroundPoint() is Vector3 start)
+        {
+            Input.Press(start);
+            for (int frame = 0; frame <= 6; frame++)
+            {
+                Input.Hold(start + Vector3.up * pixels * frame / 6f);
+                PlayerLoop.RunFrame();
+            }
+            Input.Release();
+            PlayerLoop.RunFrame();
+        }
+    }
+
+    /// <summary>A point of the screen where no camera's ray meets a collider, or null when there is none.</summary>
+    static Vector3? GroundPoint()
+    {
         for (int row = 0; row < 20; row++)
         {
             for (int column = 0; column < 10; column++)
@@ -100,11 +128,11 @@ public static class Commands
                 Vector3 screen = new Vector3(x, y, 0f);
                 if (Cameras().All(camera => !Physics.Raycast(camera.ScreenPointToRay(screen), out RaycastHit hit)))
                 {
-                    Press(screen);
-                    return;
+                    return screen;
                 }
             }
         }
+        return null;
     }
 
     /// <summary>Presses at that screen point and runs the frame; when the press loads another scene, runs its first frame too.</summary>

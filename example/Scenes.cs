@@ -95,7 +95,7 @@ public static class Scenes
         prop.AddComponent<MeshRenderer>().sharedMaterial = new Material("propSheet");
         AnimatingObject animatingObject = prop.AddComponent<AnimatingObject>();
         animatingObject.autoPlay = true;
-        animatingObject.animationFrames = new int[] { 0, 1, 2, 3, 4, 5, 6 };
+        animatingObject.animationFrames = new int[] { 0, 1, 2, 3 };
 
         GameObject changeCharacterSmall = MakeButton("changeCharacterSmall", hud, -2.2f, 0.5f, 9f);
         GameObject changeCharacterMedium = MakeButton("changeCharacterMedium", hud, -2.2f, -0.7f, 9f);
@@ -236,7 +236,7 @@ public static class Scenes
         kitchenManager.messageText = MakeText("messageText", null, 0f, 2f);
         kitchenManager.comboText = MakeText("comboText", null, 0f, 1.4f);
 
-        kitchenManager.prisonerA = Make("prisonerA", null, 0f, 0f, 1f).transform;
+        kitchenManager.prisonerA = Make("prisonerA", null, 4f, 0f, 1f).transform;
         kitchenManager.prisonerB = Make("prisonerB", null, -4f, 0f, 1f).transform;
         kitchenManager.textBubblePivotA = Make("textBubblePivotA", kitchenManager.prisonerA, -0.3f, 1.2f, -0.5f).transform;
         kitchenManager.textBubblePivotB = Make("textBubblePivotB", kitchenManager.prisonerB, -0.3f, 1.2f, -0.5f).transform;

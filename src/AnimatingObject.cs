@@ -58,9 +58,9 @@ public class AnimatingObject : MonoBehaviour {
 
 		// Determine how many Frames there are
 
-		int num = (int)((tileSheetPixelWidth / tileWidth) * (tileSheetPixelWidth / tileHeight));
-		// Frame count is the truncated product of tiles along the sheet's width and height; the
-		// defaults give 256/83 × 256/110 ≈ 7.18, so 7 frames.
+		int num = (int)tilesAcross * (int)(tileSheetPixelWidth / tileHeight);
+		// Frame count is the tiles across a row times the whole rows down the sheet; the defaults
+		// give 2 × (int)(256/110) = 2 × 2, so 4 frames.
 		numberOfFrames = num;
 
 		frameMeshes = new Mesh[num];

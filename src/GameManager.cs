@@ -276,6 +276,7 @@ public class GameManager : MonoBehaviour {
         inputManager.escapeDigButtonOnHit -= EscapeDigButtonOnHit;
         inputManager.researchButtonOnHit -= ResearchButtonOnHit;
         inputManager.researchPanelQuitOnHit -= ResearchQuitButtonOnHit;
+        inputManager.optionsButtonOnHit -= OptionsButtonOnHit;
         inputManager.directToYardButtonOnHit -= DirectToYard;
         inputManager.directToWorkshopButtonOnHit -= DirectToWorkshop;
         inputManager.directToKitchenButtonOnHit -= DirectToKitchen;
@@ -286,6 +287,8 @@ public class GameManager : MonoBehaviour {
         inputManager.drillButtonOnHit -= UseDrillItem;
         inputManager.jackHammerButtonOnHit -= UseJackHammerItem;
         inputManager.staminaRechargeButtonOnHit -= ShowStaminaRechargeVideo;
+        inputManager.muteButtonOnHit -= MuteAudio;
+        inputManager.unmuteButtonOnHit -= UnmuteAudio;
         inputManager.researchPanelResetOnHit -= ResetGame;
         player.OnPlayerModeChanged -= PlayerModeChangedHandler;
         gameCamera.OnCameraMove -= CameraMoveHandler;
@@ -535,7 +538,7 @@ public class GameManager : MonoBehaviour {
 
     public void DirectToKitchen()
     {
-        Timer.InitTimer(TimerType.WorkshopTimer);
+        Timer.InitTimer(TimerType.KitchenTimer);
         GameState.SaveGameState();
         SceneManager.LoadScene("SceneKitchen");
     }
@@ -601,7 +604,7 @@ public class GameManager : MonoBehaviour {
     public void AddCarrots(int amount)
     {
         GameState.Carrots += amount;
-        carrotText.text = string.Format("{0}", curCarrots);
+        carrotText.text = string.Format("{0}", GameState.Carrots);
     }
 
     #region GUI Event Handling Functions
@@ -702,9 +705,18 @@ public class GameManager : MonoBehaviour {
 
     void ResetGame()
     {
-        // Clears the prefs, then saves the current GameState so the wiped keys are written again
-        // before the reload.
+        // Clears the prefs and starts over as the ending does, with the general upgrades whose
+        // prices the wipe cleared, then saves that state before the reload.
         PlayerPrefs.DeleteAll();
+        GameState.Depth = 0.0f;
+        GameState.Carrots = 0;
+        GameState.GeneralDigPerTap = 0.0f;
+        GameState.GeneralCarrotsPerTap = 0.0f;
+        GameState.GeneralMaxMultiplier = GameState.init_MaxMultiplier;
+        GameState.GeneralDynamiteMined = GameState.init_DynamiteMined;
+        GameState.GeneralDrillMinePerSecond = GameState.init_DrillMinePerSecond;
+        GameState.GeneralDrillTime = GameState.init_DrillTime;
+        GameState.ResetUpgrades();
         GameState.SaveGameState();
         SceneManager.LoadScene("SceneMain");
     }

@@ -95,6 +95,11 @@ public class InputManager : MonoBehaviour
 
 	void Awake () {
         Input.multiTouchEnabled = true;
+        // Runs before the corner layout, so an input camera left unset is the main camera there too.
+        if (inputCamera == null)
+        {
+            inputCamera = Camera.main;
+        }
         // Every mode except NONE shows a back button pinned to the top right of the input camera.
         if(curMode == InputManagerMode.NONE)
         {
@@ -111,18 +116,11 @@ public class InputManager : MonoBehaviour
         {
             Utils.SetTransformRelativeToCorner(GUICorner.CORNER_TOP_RIGHT, 0.5f, 1.0f, backToMainMenuButton, inputCamera);
         }
-        // Runs after the corner layout, so layout uses the inspector camera; if that is null,
-        // SetTransformRelativeToCorner gets null.
-        if (inputCamera == null)
-        {
-            inputCamera = Camera.main;
-        }
 	}
 
 	/// <summary>
-	/// Returns true and the world hit point only when a touch begins on this frame and its ray hits
-	/// a collider. Mouse-only input always returns false, because the touch check below overrides
-	/// the mouse position.
+	/// Returns true and the world hit point only when a touch or a mouse press begins on this frame
+	/// and its ray hits a collider.
 	/// </summary>
 	public bool FireInputRay (ref Vector3 hitPosition)
 	{
@@ -131,8 +129,7 @@ public class InputManager : MonoBehaviour
 		// Detect Input
 		Vector2 screenInputPosition = Vector2.zero;
 
-		// A mouse release exits early. A mouse press only sets the position, which the touch
-		// branch then replaces or discards.
+		// A mouse release exits early. A mouse press sets the position, which a touch replaces.
 		if (Input.GetMouseButtonDown (0)) {
 			screenInputPosition = Input.mousePosition;
 		} else if (Input.GetMouseButtonUp (0)){
@@ -146,7 +143,7 @@ public class InputManager : MonoBehaviour
 			} else {
 				return false;
 			}
-		} else {
+		} else if (!Input.GetMouseButtonDown (0)) {
 			return false;
 		}
 
@@ -441,20 +438,18 @@ public class InputManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Works only on the frame the mouse button goes down, and phase is then always Began. It
-    /// therefore only resets the start point and returns zero; touches are never read.
+    /// While the mouse button is held, returns how far the pointer moved since the last drag step;
+    /// the press frame only sets the start point. Touches are never read.
     /// </summary>
     public Vector2 GetDragMovement()
     {
-        if (Input.GetMouseButtonDown(0) && movementInputOn)
+        if (Input.GetMouseButton(0) && movementInputOn)
         {
             Vector2 touchPos = Input.mousePosition;
             Vector3 touchDelta3 = Input.mousePosition - lastMousePosition;
             Vector2 touchDelta = new Vector2(touchDelta3.x, touchDelta3.y);
             lastMousePosition = touchPos;
 
-            // The mouse-down test is always true here, so the Moved and Stationary branches are
-            // never reached.
             TouchPhase phase = Input.GetMouseButtonDown(0) ? (TouchPhase.Began) :
                 (touchDelta.sqrMagnitude > maxTouchDelta) ? TouchPhase.Moved : TouchPhase.Stationary;
 
@@ -479,6 +474,11 @@ public class InputManager : MonoBehaviour
                     }
                     break;
             }
+        }
+        else
+        {
+            // A released button ends the drag, so the next press is not taken for one.
+            isDragging = false;
         }
         return Vector2.zero;
     }

@@ -238,6 +238,14 @@ public class KitchenManager : MonoBehaviour
             case KitchenState.StartGame:
                 break;
             case KitchenState.GamePlay:
+                if (curTextShowTime > 0)
+                {
+                    curTextShowTime -= Time.deltaTime;
+                    if (curTextShowTime <= 0)
+                    {
+                        messageText.gameObject.SetActive(false);
+                    }
+                }
                 if (curPrisonerMoveTime > 0)
                 {
                     // prevMove goes from 1 down to 0 across prisonerMoveTime (0.25 s). 1 -
@@ -255,7 +263,7 @@ public class KitchenManager : MonoBehaviour
                     else
                     {
                         newPositionA = prisonerMoveMiddleReference.transform.position;
-                        newPositionB = prisonerMoveMiddleReference.transform.position;
+                        newPositionB = prisonerMoveEndReference.transform.position;
                         // After the first arrival both prisoners are moved. The next sequence is
                         // generated once the movement finishes, not when it starts.
                         firstPrisonerMove = false;
@@ -290,6 +298,7 @@ public class KitchenManager : MonoBehaviour
                         angryBarPercent = 0;
                         combo = 0;
                         curPrisonerMoveTime = prisonerMoveTime;
+                        usingOtherPrisoner = !usingOtherPrisoner;
                     }
                     angryMeter.SetHorizBarAtValue(angryBarPercent, false);
                 }
@@ -308,10 +317,10 @@ public class KitchenManager : MonoBehaviour
         {
             StartGame();
         }
-        else if (curState == KitchenState.GamePlay)
+        else if (curState == KitchenState.GamePlay && curPrisonerMoveTime <= 0)
         {
-            // Assumes GenerateNewSequence has already run. Taps during the first walk-in read a
-            // zeroed sequence, and food id 0 counts as correct.
+            // Taps while a prisoner moves are ignored, so the sequence is always the one
+            // GenerateNewSequence made when the move ended.
             if (foodIndex == currentFoodSequence[nextFoodItemIndex])
             {
                 foodItemIconBackings[nextFoodItemIndex].SetActive(true);
@@ -365,6 +374,7 @@ public class KitchenManager : MonoBehaviour
                     }
                     carrotText.text = GameState.Carrots.ToString();
                     curPrisonerMoveTime = prisonerMoveTime;
+                    usingOtherPrisoner = !usingOtherPrisoner;
                 }
             }
             else
@@ -385,6 +395,7 @@ public class KitchenManager : MonoBehaviour
                     combo = 0;
                     comboText.text = string.Empty;
                     curPrisonerMoveTime = prisonerMoveTime;
+                    usingOtherPrisoner = !usingOtherPrisoner;
                 }
                 combo = 0;
                 for (int i = 0; i < currentSequenceLength; i++)

@@ -315,19 +315,19 @@ public class Player : MonoBehaviour
         switch( curRockMining )
         {
             case GroundType.Dirt:
-                dirtParticleSystem.Emit( 5 );
+                dirtParticleSystem.Emit( numParticles );
                 break;
 
             case GroundType.Sandstone:
-                sandParticleSystem.Emit( 5 );
+                sandParticleSystem.Emit( numParticles );
                 break;
 
             case GroundType.Stone:
-                stoneParticleSystem.Emit( 5 );
+                stoneParticleSystem.Emit( numParticles );
                 break;
 
             case GroundType.Magma:
-                stoneParticleSystem.Emit( 5 );
+                stoneParticleSystem.Emit( numParticles );
                 break;
         }
     }
@@ -805,7 +805,7 @@ public class Player : MonoBehaviour
             curHitSoundCooldown -= Time.deltaTime;
         }
 
-        if( curDepthMultiplier > 1f )
+        if( curDepthMultiplier > 1f || isMultiplierShowing )
         {
             // Decay is 0.1 per second, so a combo of x2.0 falls back to x1.0 in ten seconds
             // without taps.
@@ -818,8 +818,8 @@ public class Player : MonoBehaviour
                 curDepthMultiplier = 1f;
                 depthMultiplierText.text = "x1.0";
 
-                // The panel is hidden only when it is not already sliding. Otherwise the slide
-                // direction would flip partway through.
+                // The panel is hidden only when it is not already sliding, or the slide direction
+                // would flip partway through; while it slides in, this is tried again each frame.
                 if( isMultiplierShowing && curMultiplierTimeToMove <= 0f )
                 {
                     isMultiplierShowing = false;
@@ -1216,8 +1216,8 @@ public class Player : MonoBehaviour
 
     void SetPlayerZCoords()
     {
-        smallCharacter.transform.position = new Vector3( smallCharacter.transform.position.x, smallCharacter.transform.position.y, smallCharacter.transform.position.z );
-        mediumCharacter.transform.position = new Vector3( mediumCharacter.transform.position.x, mediumCharacter.transform.position.y, mediumCharacter.transform.position.z );
-        largeCharacter.transform.position = new Vector3( largeCharacter.transform.position.x, largeCharacter.transform.position.y, largeCharacter.transform.position.z );
+        smallCharacter.transform.position = new Vector3( smallCharacter.transform.position.x, smallCharacter.transform.position.y, characterZPos );
+        mediumCharacter.transform.position = new Vector3( mediumCharacter.transform.position.x, mediumCharacter.transform.position.y, characterZPos );
+        largeCharacter.transform.position = new Vector3( largeCharacter.transform.position.x, largeCharacter.transform.position.y, characterZPos );
     }
 }

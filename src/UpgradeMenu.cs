@@ -174,8 +174,8 @@ public class UpgradeMenu : MonoBehaviour
 			upgradeMenuBackgroundSpecial.SetActive(true);
 			
 			upgradeMenuMidground.SetActive(false);
-			activeGeneralTabObject.SetActive(false);
-			inactiveGeneralTabObject.SetActive(true);
+			activeGeneralTabObject.SetActive(true);
+			inactiveGeneralTabObject.SetActive(false);
 		}
 	}
 	
@@ -197,8 +197,8 @@ public class UpgradeMenu : MonoBehaviour
 
 	#region Input
 	/// <summary>
-	/// Handles a tap on a tab object. Returns true only when a character tab was hit, and the
-	/// caller treats that as consumed input.
+	/// Handles a tap on a tab object. Returns true when a character or the general tab was hit, and
+	/// the caller treats that as consumed input.
 	/// </summary>
 	public bool UpdateInput(Transform objectHit)
 	{
@@ -216,6 +216,7 @@ public class UpgradeMenu : MonoBehaviour
 						SwitchPanel(false);
 						isShowingGeneralUpgrades = false;
 						curCharacterUpgrading = (PlayerCharacter)i;
+						hasFetchedCheckCosts = false;
 						ResetTabs();
 						UpdatePanelButtons();
 						// Reinitialising is required because costs, counts and actions read
@@ -243,6 +244,7 @@ public class UpgradeMenu : MonoBehaviour
                     generalUpgradePanels[j].Initialise(type);
                 }
 
+                hitPanel = true;
             }
 		}
 
@@ -317,6 +319,8 @@ public class UpgradeMenu : MonoBehaviour
 
 						hasFetchedCheckCosts = false;
 					}
+
+					hitPanel = true;
 				}
 			}
 		}
@@ -529,8 +533,7 @@ public class UpgradeMenu : MonoBehaviour
 	private int[] checkCosts;
 	/// <summary>
 	/// Reports whether any per-character upgrade for the current character is affordable. Costs are
-	/// cached until a purchase clears hasFetchedCheckCosts, but the cache is not cleared on a
-	/// character switch.
+	/// cached until a purchase or a character switch clears hasFetchedCheckCosts.
 	/// </summary>
 	public bool GetIfCanAffordUpgrade()
 	{

@@ -98,6 +98,8 @@ public class YardManager : MonoBehaviour
         }
         else if (curState == YardState.GamePlay)
         {
+            // During the countdown StartGame is still the handler.
+            inputManager.OnMiss -= StartGame;
             inputManager.OnMiss -= RegisterTap;
         }
         else if (curState == YardState.Breakdown)

@@ -70,10 +70,16 @@ public class KitchenTests
     {
         Play.Start();
         Play.Do("tap directToKitchenButton", "wait 0.1", "tap", "wait 0.3");
+        KitchenManager kitchen = Play.Find<KitchenManager>();
         Serve(Bubble());
+        // A tap while the prisoners swap serves nothing.
+        Serve(new[] { Scenes.FoodNames[0] });
         Play.Do("wait 0.3");
-        string[] before = Bubble();
+        Assert.Equal(kitchen.prisonerMoveMiddleReference.position, kitchen.prisonerA.position);
+        Assert.Equal(kitchen.prisonerMoveEndReference.position, kitchen.prisonerB.position);
+        Assert.Equal(4, PlayerLoop.SceneObjects().Count(o => o.activeInHierarchy && o.transform.parent == kitchen.textBubblePivotA));
         Play.Do("wait 10.5");
+        Assert.Equal(kitchen.prisonerMoveMiddleReference.position, kitchen.prisonerB.position);
         Assert.Equal(4, Bubble().Length);
         Assert.Equal(1f, Play.ShownValue("angryMeter"), 1);
         int carrots = GameState.Carrots;
@@ -86,6 +92,8 @@ public class KitchenTests
     {
         return new Vector2(frame % 2 * 83f / 256f, (256f - (frame / 2 + 1) * 110f) / 256f);
     }
+
+    static bool OnSheet(Vector2 uv) => uv.x >= 0f && uv.x <= 1f && uv.y >= 0f && uv.y <= 1f;
 
     [Fact]
     public void AnimatedPropDrawsItsSheetFramesOnItsQuad()
@@ -100,14 +108,21 @@ public class KitchenTests
             frames.Add(prop.curFrame);
             Assert.Equal(FirstUV(prop.curFrame), quad.mesh.uv[0]);
         }
-        Assert.Equal(Enumerable.Range(0, 7), frames.Distinct().OrderBy(f => f));
-        Assert.All(frames.Zip(frames.Skip(1)), pair => Assert.Contains(pair.Second, new[] { pair.First, (pair.First + 1) % 7 }));
+        Assert.Equal(Enumerable.Range(0, 4), frames.Distinct().OrderBy(f => f));
+        Assert.All(frames.Zip(frames.Skip(1)), pair => Assert.Contains(pair.Second, new[] { pair.First, (pair.First + 1) % 4 }));
         Assert.Equal(FirstUV(prop.curFrame) + new Vector2(83f / 256f, 110f / 256f), quad.mesh.uv[1]);
 
         prop.autoPlay = false;
-        prop.PlayOnce(4);
-        Assert.Equal(4, prop.curFrame);
+        prop.PlayOnce(2);
+        Assert.Equal(2, prop.curFrame);
         Play.Do("wait 1");
-        Assert.Equal(6, prop.curFrame);
+        Assert.Equal(3, prop.curFrame);
+
+        // The default sheet holds two rows of two: no frame past them is drawn off the sheet.
+        for (int frame = 0; frame < 7; frame++)
+        {
+            prop.DrawFrame(frame);
+            Assert.All(quad.mesh.uv, uv => Assert.True(OnSheet(uv)));
+        }
     }
 }

@@ -73,12 +73,13 @@ public class SavingTests
     }
 
     [Fact]
-    public void ResetWipesThePricesAndReloadsTheCurrentGame()
+    public void ResetStartsANewGame()
     {
         Play.Start(() =>
         {
             PlayerPrefs.SetInt("JB_Carrots", 50);
             PlayerPrefs.SetFloat("JB_Depth", -7f);
+            PlayerPrefs.SetFloat("JB_GeneralDigPerTap", 0.01f);
         });
         Assert.Contains("not on screen", Play.Do("tap optionsButton"));
         Play.Do("tap researchButton", "wait 0.5", "tap Upgrade_StaminaUse/upgradeActiveButton");
@@ -88,8 +89,10 @@ public class SavingTests
         Assert.False(Play.Find<UpgradeMenu>().isShowing);
         Assert.Equal(10, GameState.GetUpgradeStaminaUsedCost(PlayerCharacter.Small));
         Assert.Equal(0, GameState.GetUpgradeStaminaUsedTimesBought(PlayerCharacter.Small));
-        Assert.Equal("7ft", Play.Shown("depthText"));
-        Assert.Equal("40", Play.Shown("carrotText"));
+        Assert.Equal(GameState.init_StaminaLostPerTap, GameState.smallStaminaLostPerTap);
+        Assert.Equal(0f, GameState.GeneralDigPerTap);
+        Assert.Equal("0ft", Play.Shown("depthText"));
+        Assert.Equal("0", Play.Shown("carrotText"));
     }
 
     [Fact]
@@ -140,6 +143,7 @@ public class SavingTests
 
         Play.Do("wait 0.1", "tap directToKitchenButton", "wait 0.1");
         Assert.Equal("SceneKitchen", PlayerLoop.sceneName);
+        Assert.False(Timer.IsTimerDone(TimerType.KitchenTimer));
         GameState.Carrots = 14;
         Play.Do("tap backToMainMenuButton", "wait 0.1");
         Assert.Equal("SceneMain", PlayerLoop.sceneName);

@@ -41,6 +41,19 @@ public class ShopTests
     }
 
     [Fact]
+    public void DraggingScrollsTheListAndLaterTapsStillDig()
+    {
+        Play.Start();
+        Play.DigMode();
+        Play.Do("tap researchButton", "wait 0.5", "drag 100");
+        Assert.InRange(Play.Find<ScrollMenuCamera>().transform.position.y, 99f, 99.9f);
+
+        Play.Do("tap researchPanelQuit", "wait 0.5");
+        Play.Taps(1);
+        Assert.True(GameState.Depth < 0f);
+    }
+
+    [Fact]
     public void BuyingDiggerUpgradesChargesDoublesAndChangesOnlyThatDigger()
     {
         OpenShop(100);

@@ -56,12 +56,18 @@ namespace UnityEngine
         public Vector2 position;
     }
 
-    /// <summary>The mouse: one press at a screen point, fed by the start, is down for one frame and up the next. There are no touches.</summary>
+    /// <summary>
+    /// The mouse: one press at a screen point, fed by the start, is down for one frame and up the next,
+    /// unless it is held: then the button stays down, the pointer where Hold puts it, until Release.
+    /// There are no touches.
+    /// </summary>
     public static class Input
     {
         static Vector3? pendingPress;
         static bool down;
         static bool up;
+        static bool held;
+        static bool heldLastFrame;
 
         public static bool multiTouchEnabled;
         public static Vector3 mousePosition { get; private set; }
@@ -69,6 +75,7 @@ namespace UnityEngine
 
         public static bool GetMouseButtonDown(int button) => button == 0 && down;
         public static bool GetMouseButtonUp(int button) => button == 0 && up;
+        public static bool GetMouseButton(int button) => button == 0 && (down || held);
 
         /// <summary>Presses the mouse at that screen point on the next frame.</summary>
         public static void Press(Vector3 screenPosition)
@@ -76,9 +83,22 @@ namespace UnityEngine
             pendingPress = screenPosition;
         }
 
+        /// <summary>Keeps the button down after its press, with the pointer at that screen point, until Release.</summary>
+        public static void Hold(Vector3 screenPosition)
+        {
+            held = true;
+            mousePosition = screenPosition;
+        }
+
+        public static void Release()
+        {
+            held = false;
+        }
+
         internal static void BeginFrame()
         {
-            up = down;
+            up = (down || heldLastFrame) && !held;
+            heldLastFrame = held;
             down = pendingPress.HasValue;
             if (down)
             {
@@ -93,6 +113,8 @@ namespace UnityEngine
             pendingPress = null;
             down = false;
             up = false;
+            held = false;
+            heldLastFrame = false;
             mousePosition = Vector3.zero;
         }
     }
