@@ -400,13 +400,13 @@ public class GameManager : MonoBehaviour {
         {
             // curCarrots moves toward the real count with a frame-rate-independent ease of about 2
             // per second.
-            curCarrots = Mathf.Lerp(curCarrots, (float)GameState.Carrots, Time.deltaTime * 2.0f);
+            curCarrots = Mathf.Lerp(curCarrots, GameState.Carrots, Time.deltaTime * 2.0f);
             carrotText.text = string.Format("{0}", GameState.Carrots);
         }
 
         if (curCabbages != GameState.Cabbages)
         {
-            curCabbages = Mathf.Lerp(curCabbages, (float)GameState.Cabbages, Time.deltaTime * 2.0f);
+            curCabbages = Mathf.Lerp(curCabbages, GameState.Cabbages, Time.deltaTime * 2.0f);
             cabbageText.text = string.Format("{0}", GameState.Cabbages);
         }
 

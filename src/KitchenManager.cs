@@ -123,8 +123,7 @@ public class KitchenManager : MonoBehaviour
 
         float screenWidth = bottomRight.x - bottomLeft.x;
         float screenStartX = bottomLeft.x;
-        int buttonPerRowCount = 3;
-        float btnOffsetX = screenWidth / buttonPerRowCount;
+        float btnOffsetX = screenWidth / buttonsPerRow;
         float btnOffsetXHalf = btnOffsetX / 2.0f;
         float btnStartY = bottomLeft.y;
         float rowOffsetY = 1.5f;
@@ -132,10 +131,9 @@ public class KitchenManager : MonoBehaviour
         {
             Vector3 curPos = foodItemButtons[i].position;
 
-            float curPosX = screenStartX + ((i % buttonPerRowCount) + 1) * btnOffsetX - btnOffsetXHalf;
+            float curPosX = screenStartX + ((i % buttonsPerRow) + 1) * btnOffsetX - btnOffsetXHalf;
 
-            // Integer division; the decimal floor gives the same row, so i = 4 falls in row 1.
-            int curRow = (int)System.Math.Floor((decimal)i / buttonPerRowCount);
+            int curRow = i / buttonsPerRow;
             foodItemButtons[i].position = new Vector3(curPosX, btnStartY + (rowOffsetY * curRow) + 1, curPos.z);
         }
     }
@@ -170,12 +168,12 @@ public class KitchenManager : MonoBehaviour
                     if (usingOtherPrisoner)
                     {
                         foodItemIcons[randomIcon, 0].transform.SetParent(textBubblePivotA);
-                        foodItemIcons[randomIcon, 0].transform.localPosition = (float)i * Vector3.right * textBubbleIconOffset;
+                        foodItemIcons[randomIcon, 0].transform.localPosition = i * Vector3.right * textBubbleIconOffset;
                     }
                     else
                     {
                         foodItemIcons[randomIcon, 0].transform.SetParent(textBubblePivotB);
-                        foodItemIcons[randomIcon, 0].transform.localPosition = (float)i * Vector3.right * textBubbleIconOffset;
+                        foodItemIcons[randomIcon, 0].transform.localPosition = i * Vector3.right * textBubbleIconOffset;
                     }
                 }
                 else
@@ -184,12 +182,12 @@ public class KitchenManager : MonoBehaviour
                     if (usingOtherPrisoner)
                     {
                         foodItemIcons[randomIcon, 1].transform.SetParent(textBubblePivotA);
-                        foodItemIcons[randomIcon, 1].transform.localPosition = (float)i * Vector3.right * textBubbleIconOffset;
+                        foodItemIcons[randomIcon, 1].transform.localPosition = i * Vector3.right * textBubbleIconOffset;
                     }
                     else
                     {
                         foodItemIcons[randomIcon, 1].transform.SetParent(textBubblePivotB);
-                        foodItemIcons[randomIcon, 1].transform.localPosition = (float)i * Vector3.right * textBubbleIconOffset;
+                        foodItemIcons[randomIcon, 1].transform.localPosition = i * Vector3.right * textBubbleIconOffset;
                     }
                 }
                 i++;
@@ -327,12 +325,12 @@ public class KitchenManager : MonoBehaviour
                 if (usingOtherPrisoner)
                 {
                     foodItemIconBackings[nextFoodItemIndex].transform.SetParent(textBubblePivotA);
-                    foodItemIconBackings[nextFoodItemIndex].transform.localPosition = (float)(nextFoodItemIndex) * Vector3.right * textBubbleIconOffset + Vector3.forward * 0.02f;
+                    foodItemIconBackings[nextFoodItemIndex].transform.localPosition = nextFoodItemIndex * Vector3.right * textBubbleIconOffset + Vector3.forward * 0.02f;
                 }
                 else
                 {
                     foodItemIconBackings[nextFoodItemIndex].transform.SetParent(textBubblePivotB);
-                    foodItemIconBackings[nextFoodItemIndex].transform.localPosition = (float)(nextFoodItemIndex) * Vector3.right * textBubbleIconOffset + Vector3.forward * 0.02f;
+                    foodItemIconBackings[nextFoodItemIndex].transform.localPosition = nextFoodItemIndex * Vector3.right * textBubbleIconOffset + Vector3.forward * 0.02f;
                 }
                 nextFoodItemIndex++;
                 if (nextFoodItemIndex >= currentSequenceLength)

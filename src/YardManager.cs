@@ -160,7 +160,7 @@ public class YardManager : MonoBehaviour
 					{
 						yardMessageText.text = string.Format("UPGRADED!\n{0}", repsAchieved);
                         // Each upgrade raises the next threshold by five repetitions.
-                        GameState.WeightUpgradeThreshold = (int)(GameState.WeightUpgradeThreshold + 5);
+                        GameState.WeightUpgradeThreshold = GameState.WeightUpgradeThreshold + 5;
 
                         Debug.Log("General Player Per tap earned");
 					}
