@@ -58,13 +58,12 @@ public class AnimatingObject : MonoBehaviour {
 
 		// Determine how many Frames there are
 
-		int num = (int)tilesAcross * (int)(tileSheetPixelWidth / tileHeight);
 		// Frame count is the tiles across a row times the whole rows down the sheet; the defaults
 		// give 2 × (int)(256/110) = 2 × 2, so 4 frames.
-		numberOfFrames = num;
+		numberOfFrames = (int)tilesAcross * (int)(tileSheetPixelWidth / tileHeight);
 
-		frameMeshes = new Mesh[num];
-		for (int i = 0; i < num; ++i) {
+		frameMeshes = new Mesh[numberOfFrames];
+		for (int i = 0; i < numberOfFrames; ++i) {
 			frameMeshes[i] = new Mesh();
 			frameMeshes[i].vertices = vertexs;
 			frameMeshes[i].SetTriangles(indexs,0);

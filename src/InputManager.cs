@@ -446,11 +446,10 @@ public class InputManager : MonoBehaviour
         if (Input.GetMouseButton(0) && movementInputOn)
         {
             Vector2 touchPos = Input.mousePosition;
-            Vector3 touchDelta3 = Input.mousePosition - lastMousePosition;
-            Vector2 touchDelta = new Vector2(touchDelta3.x, touchDelta3.y);
+            Vector2 touchDelta = Input.mousePosition - lastMousePosition;
             lastMousePosition = touchPos;
 
-            TouchPhase phase = Input.GetMouseButtonDown(0) ? (TouchPhase.Began) :
+            TouchPhase phase = Input.GetMouseButtonDown(0) ? TouchPhase.Began :
                 (touchDelta.sqrMagnitude > maxTouchDelta) ? TouchPhase.Moved : TouchPhase.Stationary;
 
             switch (phase)
@@ -466,7 +465,7 @@ public class InputManager : MonoBehaviour
                     {
                         isDragging = true;
                         startTouchPosition = touchPos;
-                        return new Vector2(delta.x, delta.y);
+                        return delta;
                     }
                     else
                     {

@@ -66,8 +66,6 @@ public class UpgradePanel : MonoBehaviour
 
 		upgradeCostText.text = string.Format("{0}", upgradeMenu.GetUpgradeCost(type));
 		
-		upgradeAction  = GetUpgradeAction(type);
-		
 		upgradeAltText.text = string.Empty;
 
 		int timesBought = GetTimesBought(type);
