@@ -39,11 +39,7 @@ public class GameState : MonoBehaviour
 	public const float MultiplierPerTap = 2f / 100f;
 	// this is really just a capacitor now. a multiplier
 	public const float MultiplierCooldownPerSecond = 1f / 10f;
-	/// <summary>
-	/// GeneralMaxMultiplier starts at the same value as init_MaxMultiplier, but the two are not
-	/// linked, so changing one does not change the other.
-	/// </summary>
-	public static float GeneralMaxMultiplier = 1.5f;
+	public static float GeneralMaxMultiplier = init_MaxMultiplier;
 	
 	/// <summary>
 	/// Each stat has one copy per character size. Save and load key them by the integer value of
@@ -142,10 +138,9 @@ public class GameState : MonoBehaviour
 	public static float JuicePrepTime = init_juicePrepTime;
 	public static float PrepPerTap = init_prepPerTap;
 	/// <summary>
-	/// MaxServings uses a literal 10 rather than init_maxServings. It is not saved, loaded or
-	/// reset.
+	/// MaxServings is not saved, loaded or reset.
 	/// </summary>
-	public static int MaxServings = 10;
+	public static int MaxServings = init_maxServings;
 	
 	// UPGRADE BUYING
 

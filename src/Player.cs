@@ -519,7 +519,7 @@ public class Player : MonoBehaviour
             // Each tap raises the combo by 0.02, up to the shared maximum. Update drains it by 0.1
             // per second, so holding a level needs about five taps a second. With a maximum of 2,
             // going from x1.0 to x2.0 takes 50 taps.
-            curDepthMultiplier = Mathf.Min( curDepthMultiplier + 0.02f, maxMultiplier );
+            curDepthMultiplier = Mathf.Min( curDepthMultiplier + GameState.MultiplierPerTap, maxMultiplier );
 
             // Within 0.2 of the cap the label shows the cap itself. This stops the last few taps
             // from flickering between nearby values.
@@ -809,7 +809,7 @@ public class Player : MonoBehaviour
         {
             // Decay is 0.1 per second, so a combo of x2.0 falls back to x1.0 in ten seconds
             // without taps.
-            curDepthMultiplier -= 0.1f * Time.deltaTime;
+            curDepthMultiplier -= GameState.MultiplierCooldownPerSecond * Time.deltaTime;
 
             depthMultiplierText.text = string.Format( "x{0}", ( int ) ( curDepthMultiplier * 100 ) / 100f );
 
