@@ -107,7 +107,7 @@ public class Player : MonoBehaviour
 
     #endregion
 
-    #region Main Scene STuff
+    #region Main Scene Stuff
 
     [Space( 10f )]
     [Header( "Main Scene Stuff" )]
