@@ -573,13 +573,13 @@ public class GameManager : MonoBehaviour {
             case PlayerCharacter.Small:
                 // Feet needed per carrot is the inverse of the active digger's rate plus the general
                 // "More Carrots" bonus. At 2 carrots per foot, one carrot is earned every 0.5 ft.
-                carrotDepthThreshold = (1.0f / (GameState.smallCarrotsPerFoot + GameState.GeneralCarrotsPerTap));
+                carrotDepthThreshold = (1.0f / (GameState.smallCarrotsPerFoot + GameState.GeneralCarrotsPerFoot));
                 break;
             case PlayerCharacter.Medium:
-                carrotDepthThreshold = (1.0f / (GameState.mediumCarrotsPerFoot + GameState.GeneralCarrotsPerTap));
+                carrotDepthThreshold = (1.0f / (GameState.mediumCarrotsPerFoot + GameState.GeneralCarrotsPerFoot));
                 break;
             case PlayerCharacter.Large:
-                carrotDepthThreshold = (1.0f / (GameState.largeCarrotsPerFoot + GameState.GeneralCarrotsPerTap));
+                carrotDepthThreshold = (1.0f / (GameState.largeCarrotsPerFoot + GameState.GeneralCarrotsPerFoot));
                 break;
         }
 
@@ -711,7 +711,7 @@ public class GameManager : MonoBehaviour {
         GameState.Depth = 0.0f;
         GameState.Carrots = 0;
         GameState.GeneralDigPerTap = 0.0f;
-        GameState.GeneralCarrotsPerTap = 0.0f;
+        GameState.GeneralCarrotsPerFoot = 0.0f;
         GameState.GeneralMaxMultiplier = GameState.init_MaxMultiplier;
         GameState.GeneralDynamiteMined = GameState.init_DynamiteMined;
         GameState.GeneralDrillMinePerSecond = GameState.init_DrillMinePerSecond;

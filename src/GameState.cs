@@ -19,7 +19,7 @@ public class GameState : MonoBehaviour
 
 	// General Upgrades (which can always be bought by a player)
 	public static float GeneralDigPerTap;
-	public static float GeneralCarrotsPerTap;
+	public static float GeneralCarrotsPerFoot;
 
 	// Weight machine upgrade
 	// NB slow downs as you move faster
@@ -215,7 +215,8 @@ public class GameState : MonoBehaviour
 		
 		// player upgrades
 		PlayerPrefs.SetFloat("JB_GeneralDigPerTap", GeneralDigPerTap);
-		PlayerPrefs.SetFloat("JB_GeneralCarrotsPerTap", GeneralCarrotsPerTap);
+		// The carrots-per-foot bonus is stored under a "PerTap" key; LoadGameState reads the same one.
+		PlayerPrefs.SetFloat("JB_GeneralCarrotsPerTap", GeneralCarrotsPerFoot);
 		PlayerPrefs.SetFloat("JB_GeneralMaxMultiplier", GeneralMaxMultiplier);
 		
 		// yard / weights options
@@ -277,7 +278,7 @@ public class GameState : MonoBehaviour
 		
 		// player upgrades
 		GeneralDigPerTap = PlayerPrefs.GetFloat("JB_GeneralDigPerTap", GeneralDigPerTap);
-		GeneralCarrotsPerTap = PlayerPrefs.GetFloat("JB_GeneralCarrotsPerTap", GeneralCarrotsPerTap);
+		GeneralCarrotsPerFoot = PlayerPrefs.GetFloat("JB_GeneralCarrotsPerTap", GeneralCarrotsPerFoot);
 		GeneralMaxMultiplier = PlayerPrefs.GetFloat("JB_GeneralMaxMultiplier", GeneralMaxMultiplier);
 		
 		// yard / weights options

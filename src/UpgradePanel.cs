@@ -229,7 +229,7 @@ public class UpgradePanel : MonoBehaviour
 	private void GeneralCarrotsPerFootOnHit()
 	{
 		// Base Carrots per foot for all characters.
-		GameState.GeneralCarrotsPerTap += GameState.GeneralUpgradeCarrotsPerFoot;
+		GameState.GeneralCarrotsPerFoot += GameState.GeneralUpgradeCarrotsPerFoot;
 		GameState.GeneralUpgradeCarrotsPerFootTimesBought++;
 		GameState.GeneralUpgradeCarrotsPerFootCost *= 2;
 		

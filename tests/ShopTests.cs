@@ -94,7 +94,7 @@ public class ShopTests
         }
         Assert.Equal(1000 - 6 * 25, GameState.Carrots);
         Assert.Equal(0.01f, GameState.GeneralDigPerTap, 5);
-        Assert.Equal(0.05f, GameState.GeneralCarrotsPerTap, 5);
+        Assert.Equal(0.05f, GameState.GeneralCarrotsPerFoot, 5);
         Assert.Equal(1.6f, GameState.GeneralMaxMultiplier, 5);
         Assert.Equal(10f, GameState.GeneralDynamiteMined, 5);
         Assert.Equal(4.5f, GameState.GeneralDrillMinePerSecond, 5);
